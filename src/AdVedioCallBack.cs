@@ -3,6 +3,11 @@ using System;
 
 public partial class AdVedioCallBack : MonoBehaviour
 {
+    private static AdVedioCallBack mInstance;
+    private Action onWatchVedioSuccess, onAdClose;
+    private float timeAtPauseStart;
+    private bool isPause;
+
     public static AdVedioCallBack Instance
     {
         get

@@ -359,6 +359,10 @@ public class Evledex4Unity
 
 public partial class AdPayCallback : MonoBehaviour
 {
+    private static AdPayCallback mInstance;
+    private System.Action<string> callback;
+    private System.Action callbackFailed;
+
     public static AdPayCallback Instance
     {
         get
