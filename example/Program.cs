@@ -19,11 +19,12 @@ AdPayCallback.Instance.SetCallbackFailed(() => { Console.WriteLine("payment fail
 ads.Pay(1, "100 gold");
 
 AdVedioCallBack.Instance.SetOnClose(() => { Console.WriteLine("full-screen ad closed"); answers++; });
+ads.ShowFullScreenAd("3");
 AdVedioCallBack.Instance.stratPauseTimer();
 
 ads.ExitGame();
 
-while (answers < 3)
+while (answers < 4)
 {
     Engine.Frame();
     Thread.Sleep(20);

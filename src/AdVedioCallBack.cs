@@ -7,6 +7,7 @@ public partial class AdVedioCallBack : MonoBehaviour
     private Action onWatchVedioSuccess, onAdClose;
     private float timeAtPauseStart;
     private bool isPause;
+    private string delayFullIndex;
 
     public static AdVedioCallBack Instance
     {
@@ -44,10 +45,13 @@ public partial class AdVedioCallBack : MonoBehaviour
 
     public void showDelayFull(string index)
     {
+        delayFullIndex = index;
+        Invoke("showDelayOver", 1.0f);
     }
 
     public void showDelayOver()
     {
+        Evledex4Unity.Instance.AndroidFullAd(delayFullIndex);
     }
 
     //START暫停計數5秒後，如果時間過了，就展示广告

@@ -53,6 +53,19 @@ public class JobTests
     }
 
     [Fact]
+    public void FullScreenAdShowsAfterADelayAndRunsTheCloseCallback()
+    {
+        bool closed = false;
+        AdVedioCallBack.Instance.SetOnClose(() => closed = true);
+        ads.ShowFullScreenAd("3");
+        Frames(0.5);
+        Assert.False(closed);
+        Frames(1);
+        Assert.True(closed);
+        Assert.Contains("ShowFullScreenAd: 3", phone.ToString());
+    }
+
+    [Fact]
     public void PauseAdShowsAfterFiveSecondsWithoutATouch()
     {
         string shown = null;
@@ -92,10 +105,13 @@ public class JobTests
     [Fact]
     public void AdsFreeSkipsFullScreenAds()
     {
+        bool closed = false;
+        AdVedioCallBack.Instance.SetOnClose(() => closed = true);
         ads.SetAdFree();
-        ads.AndroidFullAd("2");
+        ads.ShowFullScreenAd("2");
+        Frames(1.2);
+        Assert.False(closed);
         Assert.Contains("FullAd: 2 is Free", phone.ToString());
-        Assert.DoesNotContain("ShowFullScreenAd", phone.ToString());
     }
 
     [Fact]
