@@ -173,7 +173,6 @@ namespace UnityEngine
 
     public enum TouchPhase
     {
-        Began
     }
 
     public struct Touch
