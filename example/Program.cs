@@ -24,8 +24,15 @@ AdVedioCallBack.Instance.stratPauseTimer();
 
 ads.ExitGame();
 
-while (answers < 4)
+FramesUntil(3);
+AdVedioCallBack.Instance.SetOnClose(() => { Console.WriteLine("pause ad closed"); answers++; });
+FramesUntil(4);
+
+void FramesUntil(int wanted)
 {
-    Engine.Frame();
-    Thread.Sleep(20);
+    while (answers < wanted)
+    {
+        Engine.Frame();
+        Thread.Sleep(20);
+    }
 }

@@ -99,6 +99,7 @@ public partial class AdVedioCallBack : MonoBehaviour
                 if (onAdClose != null)
                 {
                     onAdClose();
+                    onAdClose = null;
                 }
             }
         }

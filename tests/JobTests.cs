@@ -63,6 +63,10 @@ public class JobTests
         Frames(1);
         Assert.True(closed);
         Assert.Contains("ShowFullScreenAd: 3", phone.ToString());
+        closed = false;
+        ads.AndroidFullAd("4");
+        Frames(0);
+        Assert.False(closed);
     }
 
     [Fact]
