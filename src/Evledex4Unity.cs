@@ -246,7 +246,7 @@ public class Evledex4Unity
     public long getFakeServerTime()
     {
         DateTime UTCBaseTime = new DateTime(1970, 1, 1);
-        TimeSpan span = DateTime.Now - UTCBaseTime;
+        TimeSpan span = DateTime.UtcNow - UTCBaseTime;
         long ret = span.Ticks / 10000000;
         return ret;
     }
