@@ -29,8 +29,7 @@ public partial class AdVedioCallBack : MonoBehaviour
         Debug.Log("+++AdVedioCallBack handleResult: " + result);
         if (!string.IsNullOrEmpty(result))
         {
-            int num = int.Parse(result);
-            if (num == 1)
+            if (int.Parse(result) == 1)
             {
                 Debug.Log("+++AdVedioCallBack");
                 if (onWatchVedioSuccess != null)
@@ -92,9 +91,8 @@ public partial class AdVedioCallBack : MonoBehaviour
         Debug.Log("+++AdVedioCallBack fullhandleResult: " + result);
         if (!string.IsNullOrEmpty(result))
         {
-            string[] rs = result.Split(new[] { '_' });
-            int num = int.Parse(rs[1]);
-            if (num == 20)
+            string[] rs = result.Split('_');
+            if (int.Parse(rs[1]) == 20)
             {
                 if (onAdClose != null)
                 {
