@@ -245,10 +245,8 @@ public class Evledex4Unity
 
     public long getFakeServerTime()
     {
-        DateTime UTCBaseTime = new DateTime(1970, 1, 1);
-        TimeSpan span = DateTime.UtcNow - UTCBaseTime;
-        long ret = span.Ticks / 10000000;
-        return ret;
+        TimeSpan span = DateTime.UtcNow - DateTime.UnixEpoch;
+        return span.Ticks / TimeSpan.TicksPerSecond;
     }
 
     public void Toast(string msg)

@@ -161,7 +161,7 @@ public class JobTests
     [Fact]
     public void ServerTimeIsTheSecondsSince1970()
     {
-        long now = (long)(DateTime.UtcNow - DateTime.UnixEpoch).TotalSeconds;
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         Assert.InRange(ads.getFakeServerTime(), now - 2, now + 2);
     }
 
