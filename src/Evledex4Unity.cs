@@ -6,11 +6,11 @@ public class Evledex4Unity
 {
     private static Evledex4Unity mInstance;
 
-    ///AnDroid端Ad中心包名
-    private readonly string AdndroidAdPackageName;
+    ///AnDroid端Ad中心类名
+    private readonly string AndroidAdClassName;
 
-    //AnDroid端Game中心包名
-    private readonly string AdndroidGameApiPackageName;
+    //AnDroid端Game中心类名
+    private readonly string AndroidGameApiClassName;
 
     //AnDroid端Activity名
     private readonly string UnityPlayerName;
@@ -61,12 +61,12 @@ public class Evledex4Unity
 
             if (mAndroidGameApiClass == null)
             {
-                mAndroidGameApiClass = new AndroidJavaClass(AdndroidGameApiPackageName);
+                mAndroidGameApiClass = new AndroidJavaClass(AndroidGameApiClassName);
             }
 
             if (mAndroidAdClass == null)
             {
-                mAndroidAdClass = new AndroidJavaClass(AdndroidAdPackageName);
+                mAndroidAdClass = new AndroidJavaClass(AndroidAdClassName);
             }
 
             if (mAndroidPayClass == null)
@@ -300,8 +300,8 @@ public class Evledex4Unity
 
     public Evledex4Unity()
     {
-        AdndroidAdPackageName = "apart.culottes.Fatty";
-        AdndroidGameApiPackageName = "com.page.biz.GameApi";
+        AndroidAdClassName = "apart.culottes.Fatty";
+        AndroidGameApiClassName = "com.page.biz.GameApi";
         UnityPlayerName = "com.unity3d.player.UnityPlayer";
         AndroidPayClassName = "apart.culottes.Embryo";
         isDebug = false;
