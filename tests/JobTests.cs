@@ -6,7 +6,7 @@ using com.unity3d.player;
 using UnityEngine;
 using Xunit;
 
-// The jobs of shared/JOBS.md, through Evledex4Unity.Instance and the engine's frames as the example joins them.
+// What the program does, through Evledex4Unity.Instance and the engine's frames as the example joins them.
 // All tests share one engine, so they stay in this one class, which xunit does not run in parallel.
 public class JobTests
 {
